@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace MovieApp.CustomRenderer
+{
+    public class CustomFontLogoLabel : Label
+    {
+
+        public CustomFontLogoLabel()
+        {
+        }
+    }
+}

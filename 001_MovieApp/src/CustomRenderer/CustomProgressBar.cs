@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace MovieApp.CustomRenderer
+{
+    public class CustomProgressBar : ProgressBar
+    {
+
+        public CustomProgressBar()
+        {
+        }
+
+    }
+}

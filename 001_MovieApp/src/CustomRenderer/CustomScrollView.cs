@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace MovieApp.CustomRenderer
+{
+    public class CustomScrollView : ScrollView
+    {
+        public CustomScrollView()
+        {
+        }
+    }
+}

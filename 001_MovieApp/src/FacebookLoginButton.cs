@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace MovieApp
+{
+    public class FacebookLoginButton : View
+    {
+
+
+        public FacebookLoginButton()
+        {
+        }
+    }
+}

@@ -1,0 +1,223 @@
+using MovieApp.Common;
+using MovieApp.Model;
+using System;
+using Xamarin.Forms;
+
+namespace MovieApp
+{
+    public class NewCustomCell : ViewCell
+    {
+        public static readonly BindableProperty RatingDataObjProperty = BindableProperty.Create(nameof(RatingDataObj), typeof(RatingData), typeof(NewCustomCell), null, BindingMode.TwoWay);
+        private Label titleLabel, sysLabel, votesLabel, hrLabel;
+        private Button voteNowButton, viewVotesButton;
+        private Image tickImg;
+        public RatingData RatingDataObj
+        {
+            get { return (RatingData)GetValue(RatingDataObjProperty); }
+            set { SetValue(RatingDataObjProperty, value); }
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext != null)
+            {
+                this.titleLabel.Text = RatingDataObj.Title;
+                this.sysLabel.FormattedText = string.Format("{0} - {1}", RatingDataObj.ReleaseDate, RatingDataObj.synopsis);
+                this.votesLabel.Text = string.Format(" {0} reviews", RatingDataObj.VoteCount);
+
+                if (RatingDataObj.RatingsRecommendation.VotedByUser > 0)
+                {
+                    this.voteNowButton.IsVisible = false;
+                    this.tickImg.IsVisible = true;
+                }
+                else
+                {
+                    this.voteNowButton.IsVisible = true;
+                    this.voteNowButton.Text = "Review this!";
+                    this.tickImg.IsVisible = false;
+                }
+            }
+        }
+        public NewCustomCell()
+        {
+            try
+            {
+                titleLabel = new Label()
+                {
+                    LineBreakMode = LineBreakMode.NoWrap,
+                    FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
+                    FontAttributes = FontAttributes.Bold,
+                    Margin = new Thickness(22, 10, 0, 0),
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    TextColor = Global.PinkColour
+                };
+
+                this.sysLabel = new CustomRenderer.CustomMultiLineLabel()
+                {
+                    Lines = 4,
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+                    TextColor = Color.White,
+                    Margin = new Thickness(22, 0, 10, 0),
+                    HorizontalOptions = LayoutOptions.FillAndExpand
+                };
+                this.votesLabel = new Label()
+                {
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+                    TextColor = Color.White,
+                    Margin = new Thickness(0, 0, 10, 0),
+                    HorizontalOptions = LayoutOptions.EndAndExpand
+                };
+
+                hrLabel = new Label
+                {
+                    BackgroundColor = Color.FromRgb(42, 42, 42),
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    HeightRequest = 1
+                };
+                tickImg = new Image()
+                {
+                    Margin = new Thickness(4, 0, 0, 5),
+                    VerticalOptions = LayoutOptions.EndAndExpand,
+                    HorizontalOptions = LayoutOptions.StartAndExpand,
+                    HeightRequest = 15,
+                    WidthRequest = 15,
+                    Source = ImageSource.FromFile("tick.png")
+                };
+
+                var grid = new Grid
+                {
+                    BackgroundColor = Color.Blue,
+                    WidthRequest = Application.Current.MainPage.Width,
+                    Margin = new Thickness(0, 0, 0, 0),
+
+                    ColumnSpacing = 0,
+                    ColumnDefinitions =
+                    {
+                        new ColumnDefinition {Width = new GridLength(30, GridUnitType.Auto)},
+                        new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) },
+                        new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) },
+                        new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) }
+                    },
+                    RowDefinitions =
+                    {
+                        new RowDefinition {Height = new GridLength(20, GridUnitType.Absolute) },
+                        new RowDefinition {Height = new GridLength(35, GridUnitType.Auto) },
+                        new RowDefinition {Height = new GridLength(75, GridUnitType.Auto) },
+                        new RowDefinition {Height = new GridLength(75, GridUnitType.Auto) },
+                        new RowDefinition {Height = new GridLength(75, GridUnitType.Auto) },
+                    }
+                };
+
+                var img1 = new Image()
+                {
+                    HorizontalOptions = LayoutOptions.StartAndExpand,
+                    Aspect = Aspect.Fill,
+                    Source = ImageSource.FromUri(new Uri("https://republic-imagekit.azureedge.net/republic-prod/stories/images/xxhdpi/15335766335b6885b946b53.jpeg"))
+                };
+
+                grid.Children.Add(img1, 1, 1);
+
+
+                var img2 = new Image()
+                {
+                    HorizontalOptions = LayoutOptions.Start,
+                    Aspect = Aspect.AspectFill,
+                    Source = ImageSource.FromFile("bg1.png")
+                };
+                grid.Children.Add(img2, 0, 0);
+                Grid.SetRowSpan(img2, 5);
+
+                grid.Children.Add(new Image() { HorizontalOptions = LayoutOptions.StartAndExpand, Aspect = Aspect.Fill, Source = ImageSource.FromFile("bg2.png") }, 1, 0);
+
+                grid.Children.Add(new Image() { HorizontalOptions = LayoutOptions.End, Aspect = Aspect.Fill, Source = ImageSource.FromFile("bg3.png") }, 2, 0);
+                grid.Children.Add(new Image() { HorizontalOptions = LayoutOptions.End, Aspect = Aspect.Fill, Source = ImageSource.FromFile("bg4.png") }, 3, 0);
+
+                this.voteNowButton = new Button
+                {
+                    Margin = new Thickness(0, 0, 0, 0),
+                    BackgroundColor = Color.FromRgb(42, 42, 42),
+                    FontAttributes = FontAttributes.Bold,
+                    TextColor = Color.White,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Button))
+                };
+                this.voteNowButton.Clicked += VoteNowButton_Clicked;
+
+                this.viewVotesButton = new Button
+                {
+                    Margin = new Thickness(0, 0, 0, 0),
+                    BackgroundColor = Color.FromRgb(42, 42, 42),
+                    Text = "View Review",
+                    FontAttributes = FontAttributes.Bold,
+                    TextColor = Color.White,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Button))
+                };
+
+                this.viewVotesButton.Clicked += ViewVotesButton_Clicked;
+
+                var stackLayoutMain  = new StackLayout
+                {
+                    Orientation = StackOrientation.Horizontal,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    BackgroundColor = Color.FromRgb(42, 42, 42),
+                    Padding = new Thickness(10, 0, 10, 0),
+                    Spacing = 0,
+                    Children = { this.voteNowButton, this.viewVotesButton }
+                };
+
+                this.View = grid;
+            }
+            catch (Exception ex)
+            {
+                Common.Global.WriteException(ex);
+            }
+        }
+
+        async void ViewVotesButton_Clicked(object sender, EventArgs e)
+        {
+            RatingData ratingDataObj = new RatingData();
+            ratingDataObj = this.RatingDataObj;
+            await Application.Current.MainPage.Navigation.PushModalAsync(new TabbedPage());
+
+        }
+        void VoteNowButton_Clicked(object sender, EventArgs e)
+        {
+            Common.Global.ShowAdd();
+            this.VoteButtonClicked();
+        }
+        TabbedPage GetTabbedPage()
+        {
+            var mainPage = new TabbedPage()
+            {
+                Title = "Test"
+            };
+            mainPage.Children.Add(new ContentPage()
+            { BackgroundColor = Color.Pink,Title="1",
+                Content = new StackLayout()
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    BackgroundColor = Color.Pink,
+                    Children = { new Label() { Text = "Haha" } }
+                }
+            });
+            return mainPage;
+        }
+        async void VoteButtonClicked()
+        {
+            if (RatingDataObj.RatingsRecommendation.VotedByUser > 0)
+            {
+                Global.DisplayAlert("Your Review", RatingDataObj.UserVerdict);
+            }
+            else {
+                Global.CurrentMovieTitle = this.RatingDataObj.Title;
+                await Application.Current.MainPage.Navigation.PushModalAsync(new AddRatingLayout(RatingDataObj.MovieId, RatingDataObj.Title));
+            }
+        }
+        void CloseButton_Clicked(object sender, EventArgs e)
+        {
+            Application.Current.MainPage.Navigation.PopModalAsync();
+        }
+    }
+}
