@@ -2,9 +2,6 @@ using MovieApp.Abstraction;
 
 using Android.App;
 using Android.Content;
-using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 using Android.Gms.Ads;
 
 namespace Xamarin.Admob.Android

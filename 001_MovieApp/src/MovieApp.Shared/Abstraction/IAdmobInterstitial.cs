@@ -1,0 +1,7 @@
+namespace MovieApp.Abstraction
+{
+    public interface IAdmobInterstitial
+    {
+        void Show(string adUnit);
+    }
+}
