@@ -88,7 +88,7 @@ namespace Android
                 {
                     idle.Restart();
                 }
-                else if (idle.ElapsedMilliseconds >= 3000 || (idle.ElapsedMilliseconds >= 100 && (loop.Outstanding == 0 || (app != null && app.Alerts.Count > 0))))
+                else if (idle.ElapsedMilliseconds >= 3000 || (idle.ElapsedMilliseconds >= 500 && (loop.Outstanding == 0 || (app != null && app.Alerts.Count > 0))))
                 {
                     return;
                 }

@@ -23,6 +23,7 @@ app.Use((context, next) =>
     context.Request.Path = new PathString(Regex.Replace(context.Request.Path.Value ?? "/", "/{2,}", "/"));
     return next(context);
 });
+app.UseRouting();
 
 app.MapGet("/api/values", (string id, string l1, string l2, string l3, string l4, string l5, string l6, string l7) =>
 {
