@@ -1,0 +1,39 @@
+using Xunit;
+
+namespace MovieApp.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void StartShowsTheHomeListFromTheServer()
+        {
+            using (var server = Server.Start())
+            {
+                var output = Server.Phone(server.Url, Server.NewHome(), "start-device", "show");
+                var screen = Server.LastScreen(output);
+                foreach (var expected in new[] { "search.png", "newlogo.png", "profile.png", "newinfo.png", "[All] bg=#E80E8A", "[English]", "[Kannada]",
+                    "Harbour Lights", "2026-12-04 - A lighthouse keeper's last winter.", "Dilli Diaries", "The Glass Orchard", " 0 review", "[Review this!]", "[View Review]", "AdmobBannerView" })
+                {
+                    Assert.Contains(expected, screen);
+                }
+                Assert.DoesNotContain("Network Error", screen);
+            }
+        }
+
+        [Fact]
+        public void LaterStartShowsTheCachedListWithTheServerDown()
+        {
+            var home = Server.NewHome();
+            string url;
+            using (var server = Server.Start())
+            {
+                url = server.Url;
+                Server.Phone(url, home, "cache-device", "quit");
+            }
+            var screen = Server.LastScreen(Server.Phone(url, home, "cache-device", "show"));
+            Assert.Contains("Harbour Lights", screen);
+            Assert.Contains("The Glass Orchard", screen);
+            Assert.Contains("** Network Error: Please check your internet connection and try again later.", screen);
+        }
+    }
+}
