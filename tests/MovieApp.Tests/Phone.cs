@@ -5,6 +5,8 @@ using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MovieApp.Tests
 {
     // Runs the reviews server replacement and the app on the stand-in device, as stubs/start does.

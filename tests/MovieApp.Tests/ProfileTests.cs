@@ -1,0 +1,70 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace MovieApp.Tests
+{
+    public class ProfileTests
+    {
+        [Fact]
+        public void AboutRatesAndSharesThroughThePhone()
+        {
+            using (var server = Server.Start())
+            {
+                var output = Server.Phone(server.Url, Server.NewHome(), "about-device", "tap newinfo.png", "tap rate.png", "tap share.png", "tap CLOSE");
+                var about = output.Substring(output.IndexOf("> tap newinfo.png"));
+                Assert.Contains("[ad] interstitial ADMOB_INTERSTITIAL_AD_ID", about);
+                Assert.Contains("Rate on Google Play", about);
+                Assert.Contains("[browser] market://details?id=com.flicktick.android", about);
+                Assert.Contains("[share] FlickTick | Checkout FlickTick - The movie review app I am using ! | https://play.google.com/store/apps/details?id=com.flicktick.android", about);
+                Assert.Contains("== HomeListViewContentPage ==", Server.LastScreen(output));
+            }
+        }
+
+        [Fact]
+        public void ProfileShowsTotalsRanksRecentReviewsAndTheReferralCode()
+        {
+            using (var server = Server.Start())
+            {
+                server.Post("Api/Values", "{\"DeviceID\":\"profile-device\",\"MovieID\":12,\"Recommended\":1,\"Expectation\":1,\"MoviePart\":1,\"Songs\":1,\"Story\":1,\"Acting\":1}");
+                var code = Regex.Match(server.Get("api/Profile/profile-device"), "\"ref\":(\\d+)").Groups[1].Value;
+                var output = Server.Phone(server.Url, Server.NewHome(), "profile-device", "tap profile.png", "tap share.png");
+                var profile = output.Substring(output.IndexOf("> tap profile.png"), output.IndexOf("> tap share.png") - output.IndexOf("> tap profile.png"));
+                Assert.Contains("[ad] interstitial ADMOB_INTERSTITIAL_AD_ID", profile);
+                Assert.Matches(@"1\n  Total Reviews\n  0\n  Total Referrals\n  10\n  Total Points", profile);
+                Assert.Contains("Current Month Rank: 1", profile);
+                Assert.Contains("Overall Rank: 1", profile);
+                Assert.Contains("1. " + code + " (10)", profile);
+                Assert.Contains("0. 0 (0)", profile);
+                Assert.Contains("Referral code: " + code, profile);
+                Assert.Contains("[Submit] bg=#2A2A2A (disabled)", profile);
+                Assert.Contains("Your recent 10 reviews", profile);
+                Assert.Contains("Dilli Diaries", profile.Substring(profile.IndexOf("Your recent 10 reviews")));
+                Assert.Contains("Use Referral Code: " + code + " to get special bonus !", output);
+            }
+        }
+
+        [Fact]
+        public void AReferralCodeIsSentAndCreditsTheReferrer()
+        {
+            using (var server = Server.Start())
+            {
+                Server.Phone(server.Url, Server.NewHome(), "friend-device", "quit");
+                var code = Regex.Match(server.Get("api/Profile/friend-device"), "\"ref\":(\\d+)").Groups[1].Value;
+                var output = Server.Phone(server.Url, Server.NewHome(), "new-device", "tap profile.png", "tap Enter referral code...", "type abc", "type " + code, "tap Submit", "tap OK");
+                var focused = output.Substring(output.IndexOf("> tap Enter"), output.IndexOf("> type abc") - output.IndexOf("> tap Enter"));
+                Assert.Contains("<>", focused);
+                var letters = output.Substring(output.IndexOf("> type abc"), output.IndexOf("> type " + code) - output.IndexOf("> type abc"));
+                Assert.Contains("<abc>", letters);
+                Assert.Contains("[Submit] bg=#2A2A2A (disabled)", letters);
+                var number = output.Substring(output.IndexOf("> type " + code), output.IndexOf("> tap Submit") - output.IndexOf("> type " + code));
+                Assert.DoesNotContain("(disabled)", number);
+                var sent = output.Substring(output.IndexOf("> tap Submit"));
+                Assert.Contains("** Success: Referral code " + code + " added successfully !", sent);
+                Assert.Contains("Referred by: " + code, Server.LastScreen(output));
+                Assert.DoesNotContain("Submit", Server.LastScreen(output));
+                Assert.Contains("\"totalRef\":1", server.Get("api/Profile/friend-device"));
+                Assert.Contains("\"totalBonus\":1", server.Get("api/Profile/new-device"));
+            }
+        }
+    }
+}
