@@ -185,11 +185,6 @@ namespace Xamarin.Forms
             Refreshing?.Invoke(this, EventArgs.Empty);
         }
 
-        public void SendItemTapped(object item)
-        {
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item));
-        }
-
         public void ScrollTo(object item, ScrollToPosition position, bool animated)
         {
         }

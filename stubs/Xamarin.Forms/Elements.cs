@@ -219,15 +219,6 @@ namespace Xamarin.Forms
         public override IEnumerable<Element> LogicalChildren => content == null ? Enumerable.Empty<Element>() : new Element[] { content };
     }
 
-    public class ContentView : Layout
-    {
-        View content;
-
-        public View Content { get { return content; } set { content = value; Adopt(value); } }
-
-        public override IEnumerable<Element> LogicalChildren => content == null ? Enumerable.Empty<Element>() : new Element[] { content };
-    }
-
     public class Constraint
     {
         public Func<RelativeLayout, double> Measure { get; private set; }

@@ -50,12 +50,6 @@ namespace Xamarin.Forms
             return new Color(r / 255.0, g / 255.0, b / 255.0);
         }
 
-        public static Color FromHex(string hex)
-        {
-            var v = Convert.ToInt32(hex.TrimStart('#'), 16);
-            return FromRgb((v >> 16) & 255, (v >> 8) & 255, v & 255);
-        }
-
         public override string ToString()
         {
             if (IsDefault)
@@ -152,7 +146,6 @@ namespace Xamarin.Forms
 
     public class Keyboard
     {
-        public static Keyboard Default { get; } = new Keyboard();
         public static Keyboard Numeric { get; } = new Keyboard();
     }
 

@@ -167,7 +167,7 @@ namespace Xamarin.Forms.Xaml
                 property.SetValue(target, Convert(value, property.PropertyType));
             }
 
-            // Simple converters from attribute text: enums, numbers, bools, named values, colours, grid lengths, thicknesses, named sizes.
+            // Simple converters from attribute text: enums, numbers, bools, named values (colours, layout options), grid lengths, thicknesses, named sizes.
             static object Convert(object value, Type type)
             {
                 var text = value as string;
@@ -209,10 +209,6 @@ namespace Xamarin.Forms.Xaml
                 {
                     var v = text.Split(',').Select(p => double.Parse(p, CultureInfo.InvariantCulture)).ToArray();
                     return v.Length == 1 ? new Thickness(v[0]) : v.Length == 2 ? new Thickness(v[0], v[1]) : new Thickness(v[0], v[1], v[2], v[3]);
-                }
-                if (type == typeof(Color) && text.StartsWith("#", StringComparison.Ordinal))
-                {
-                    return Color.FromHex(text);
                 }
                 var named = (MemberInfo)type.GetProperty(text, BindingFlags.Public | BindingFlags.Static) ?? type.GetField(text, BindingFlags.Public | BindingFlags.Static);
                 if (named != null)
