@@ -59,12 +59,6 @@ namespace Xamarin.Forms
             base.InsertItem(index, item);
             item.Parent = owner;
         }
-
-        protected override void SetItem(int index, T item)
-        {
-            base.SetItem(index, item);
-            item.Parent = owner;
-        }
     }
 
     public class VisualElement : Element

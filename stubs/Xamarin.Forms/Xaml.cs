@@ -66,10 +66,6 @@ namespace Xamarin.Forms.Xaml
                 {
                     return typeof(Element).Assembly.GetType("Xamarin.Forms." + name.LocalName, true);
                 }
-                if (ns == XamlNamespace && name.LocalName == "Double")
-                {
-                    return typeof(double);
-                }
                 var parts = ns.Substring("clr-namespace:".Length).Split(';');
                 var assembly = parts.Length > 1 ? Assembly.Load(parts[1].Substring("assembly=".Length)) : rootType.Assembly;
                 return assembly.GetType(parts[0] + "." + name.LocalName, true);
