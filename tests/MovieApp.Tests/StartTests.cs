@@ -35,5 +35,18 @@ namespace MovieApp.Tests
             Assert.Contains("The Glass Orchard", screen);
             Assert.Contains("** Network Error: Please check your internet connection and try again later.", screen);
         }
+
+        [Fact]
+        public void StartShowsTheOneFilmOfTheChosenLanguage()
+        {
+            using (var server = Server.Start())
+            {
+                var home = Server.NewHome();
+                Server.Phone(server.Url, home, "one-device", "tap Tamil");
+                var screen = Server.LastScreen(Server.Phone(server.Url, home, "one-device", "show"));
+                Assert.Contains("Kaveri Tides", screen);
+                Assert.DoesNotContain("Error!", screen);
+            }
+        }
     }
 }

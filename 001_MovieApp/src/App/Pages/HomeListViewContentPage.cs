@@ -75,7 +75,7 @@ namespace MovieApp
             }
 
             // If no data then show error.
-            if (Global.NEWcurrentRatingDatas.Count > 1)
+            if (Global.NEWcurrentRatingDatas.Count > 0)
             {
                 Content = GenerateListView();
 
