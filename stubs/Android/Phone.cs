@@ -300,6 +300,8 @@ namespace Android
             }
             else if (element is ListView list)
             {
+                list.ScrollToRequested -= ShowScroll;
+                list.ScrollToRequested += ShowScroll;
                 var row = 0;
                 foreach (var cell in list.Cells)
                 {
@@ -319,6 +321,12 @@ namespace Android
                 var adUnit = element.GetType().GetProperty("AdUnitId")?.GetValue(element);
                 screen.Append(' ', indent * 2).AppendLine(element.GetType().Name + (adUnit == null ? string.Empty : " " + adUnit));
             }
+        }
+
+        // The list renderer's part: the device shows the list whole, so a scroll request is only reported.
+        static void ShowScroll(object sender, ScrollToRequestedEventArgs e)
+        {
+            Console.WriteLine("[scroll] list to " + (e.Item == ((ListView)sender).Header ? "its top" : "an item, " + e.Position));
         }
 
         static void Tappable(StringBuilder screen, int indent, string shown, string name, Action action, bool interactive)

@@ -123,6 +123,20 @@ namespace Xamarin.Forms
         public object Item { get; }
     }
 
+    public class ScrollToRequestedEventArgs : EventArgs
+    {
+        public ScrollToRequestedEventArgs(object item, ScrollToPosition position, bool shouldAnimate)
+        {
+            Item = item;
+            Position = position;
+            ShouldAnimate = shouldAnimate;
+        }
+
+        public object Item { get; }
+        public ScrollToPosition Position { get; }
+        public bool ShouldAnimate { get; }
+    }
+
     // One cell per item of ItemsSource, made from ItemTemplate with the item as its BindingContext.
     public class ListView : View
     {
@@ -152,6 +166,7 @@ namespace Xamarin.Forms
 
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
         public event EventHandler Refreshing;
+        public event EventHandler<ScrollToRequestedEventArgs> ScrollToRequested;
 
         void MakeCells()
         {
@@ -185,8 +200,10 @@ namespace Xamarin.Forms
             Refreshing?.Invoke(this, EventArgs.Empty);
         }
 
+        // The platform's list scrolls on this request.
         public void ScrollTo(object item, ScrollToPosition position, bool animated)
         {
+            ScrollToRequested?.Invoke(this, new ScrollToRequestedEventArgs(item, position, animated));
         }
     }
 }

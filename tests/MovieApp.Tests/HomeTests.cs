@@ -78,7 +78,10 @@ namespace MovieApp.Tests
             {
                 var output = Server.Phone(server.Url, Server.NewHome(), "logo-device", "tap newlogo.png", "back");
                 Assert.DoesNotContain("[error]", output);
-                Assert.Contains("Harbour Lights", output.Substring(output.IndexOf("> tap newlogo.png")));
+                Assert.DoesNotContain("[scroll]", output.Substring(0, output.IndexOf("> tap newlogo.png")));
+                var tapped = output.Substring(output.IndexOf("> tap newlogo.png"));
+                Assert.Contains("\n[scroll] list to its top\n", tapped);
+                Assert.Contains("Harbour Lights", tapped);
                 Assert.EndsWith("[device] left the app\n", output);
             }
         }
