@@ -29,6 +29,8 @@ namespace MovieApp.Tests
             {
                 url = server.Url;
                 Server.Phone(url, home, "cache-device", "quit");
+                // A server that answers with an error leaves the cached list as it was.
+                Assert.Contains("Harbour Lights", Server.LastScreen(Server.Phone(url + "gone/", home, "cache-device", "show")));
             }
             var screen = Server.LastScreen(Server.Phone(url, home, "cache-device", "show"));
             Assert.Contains("Harbour Lights", screen);

@@ -167,6 +167,12 @@ namespace MovieApp
                     Children = { this.voteNowButton, this.viewVotesButton }
                 };
 
+                grid.Children.Add(titleLabel, 1, 1);
+                grid.Children.Add(tickImg, 1, 1);
+                grid.Children.Add(hrLabel, 1, 2);
+                grid.Children.Add(sysLabel, 1, 2);
+                grid.Children.Add(votesLabel, 1, 3);
+                grid.Children.Add(stackLayoutMain, 1, 4);
                 this.View = grid;
             }
             catch (Exception ex)
@@ -179,7 +185,7 @@ namespace MovieApp
         {
             RatingData ratingDataObj = new RatingData();
             ratingDataObj = this.RatingDataObj;
-            await Application.Current.MainPage.Navigation.PushModalAsync(new TabbedPage());
+            await Application.Current.MainPage.Navigation.PushModalAsync(new HomeCarouselPage(ratingDataObj));
 
         }
         void VoteNowButton_Clicked(object sender, EventArgs e)

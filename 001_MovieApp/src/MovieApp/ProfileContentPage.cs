@@ -167,7 +167,8 @@ namespace MovieApp
                     FontAttributes = FontAttributes.Bold,
                     TextColor = Color.White,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
-                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Button))
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Button)),
+                    IsEnabled = false
                 };
                 buttonSubmit.Text = "Enter";
 
@@ -213,7 +214,7 @@ namespace MovieApp
             }
             catch (Exception e)
             {
-                throw (e);
+                Global.WriteException(e);
             }
         }
 

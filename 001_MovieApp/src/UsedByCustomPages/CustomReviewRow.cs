@@ -23,7 +23,7 @@ namespace MovieApp.Common
 			MakeGrid(rd);
 		}
 
-		async Task MakeGrid(RatingData rd)
+		void MakeGrid(RatingData rd)
 		{
 			Grid g = this;
 			g.BackgroundColor = Color.FromRgb(245, 245, 220);
@@ -78,7 +78,7 @@ namespace MovieApp.Common
 				 {
 					 return;
 				 };
-				await voteButton.RotateTo(45, 250);
+				voteButton.RotateTo(45, 250);
 
 				g.Children.Add(voteButton, 0, 0);
 				Grid.SetRowSpan(voteButton, 2);

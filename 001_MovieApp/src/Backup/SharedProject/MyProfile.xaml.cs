@@ -169,7 +169,7 @@ namespace MovieApp
             }
             catch (Exception ee)
             {
-                throw ee;
+                Global.WriteException(ee);
             }
         }
 

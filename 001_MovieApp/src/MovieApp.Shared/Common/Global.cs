@@ -185,7 +185,7 @@ namespace MovieApp.Common
             Setters = { new Setter {Property = Label.TextColorProperty, Value = Color.FromRgb(245,245,220) },
                 new Setter {Property = Label.BackgroundColorProperty, Value = Color.FromRgb(181,111,87) },
                 new Setter {Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Start },
-                new Setter {Property = Label.VerticalOptionsProperty, Value = TextAlignment.Center },
+                new Setter {Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center },
                 new Setter {Property = Label.FontSizeProperty, Value = 12 },
                 new Setter {Property = Label.FontAttributesProperty, Value = FontAttributes.Bold}
            }
@@ -194,7 +194,7 @@ namespace MovieApp.Common
         public static Style PriorityName = new Style(typeof(Label))
         {
             Setters = {new Setter {Property = Label.TextColorProperty, Value = Color.Black },
-                new Setter {Property = Label.VerticalOptionsProperty, Value = TextAlignment.Center },
+                new Setter {Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center },
                 new Setter {Property = Label.FontSizeProperty, Value = 12 },
                 new Setter {Property = Label.FontAttributesProperty, Value = FontAttributes.Bold },
                 new Setter {Property = VisualElement.BackgroundColorProperty, Value = Color.FromRgb(243,243,243) } //#F3F3F3
@@ -205,7 +205,7 @@ namespace MovieApp.Common
         {
             Setters = { new Setter {Property = Label.TextColorProperty, Value = LightColour },
                 new Setter {Property = Label.BackgroundColorProperty, Value = DarkColour },
-                new Setter {Property = Label.VerticalOptionsProperty, Value = TextAlignment.Center },
+                new Setter {Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center },
                 new Setter {Property = Label.FontSizeProperty, Value = 12 },
                 new Setter {Property = Label.FontAttributesProperty, Value = FontAttributes.Bold},
                 new Setter {Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Start }
@@ -369,13 +369,20 @@ namespace MovieApp.Common
 
         public static async void FBLoginSuccess()
         {
-            await SubmitDataAsync<SubmitFacebook>(new SubmitFacebook {DeviceID=DeviceID ,FBId=FBUserId,FBToken=FBToken},SubmitType.Facebook);            
-            var fbProfile = await FetchDataAsync<MovieApp.Model.FBProfile>("https://graph.facebook.com/" + FBUserId + "?fields=name&access_token=" + FBToken);
-            if (fbProfile != null)
+            try
             {
-                FBName.Text = fbProfile.name ?? "";
+                await SubmitDataAsync<SubmitFacebook>(new SubmitFacebook {DeviceID=DeviceID ,FBId=FBUserId,FBToken=FBToken},SubmitType.Facebook);            
+                var fbProfile = await FetchDataAsync<MovieApp.Model.FBProfile>("https://graph.facebook.com/" + FBUserId + "?fields=name&access_token=" + FBToken);
+                if (fbProfile != null)
+                {
+                    FBName.Text = fbProfile.name ?? "";
+                }
+                FBImage.Source = ImageSource.FromUri(new System.Uri("https://graph.facebook.com/" + FBUserId + "/picture?type=large&access_token=" + FBToken));
             }
-            FBImage.Source = ImageSource.FromUri(new System.Uri("https://graph.facebook.com/" + FBUserId + "/picture?type=large&access_token=" + FBToken));
+            catch (System.Exception ex)
+            {
+                WriteNetworkException(ex);
+            }
         }
 
         public static string CurrentMovieTitle { get; set; }
@@ -468,7 +475,7 @@ namespace MovieApp.Common
             };
             userTwoLabel.HorizontalOptions = LayoutOptions.FillAndExpand;           
 
-            mainImage.Source = ImageSource.FromUri(new System.Uri("http://image.tmdb.org/t/p/w500/dy3K6hNvwE05siGgiLJcEiwgpdO.jpg"));
+            mainImage.Source = ImageSource.FromUri(new System.Uri("http://image.tmdb.org/t/p/w500" + ratingData.ImgURL));
 
             headingLabel.Text = ratingData.Title;            
             passionTypeLabel.FormattedText = ratingData.ReleaseDate + " - " + ratingData.synopsis;
@@ -1065,7 +1072,7 @@ namespace MovieApp.Common
     
             try
             {
-                MainData mainData = await mainDataTask;
+                MainData mainData = await mainDataTask ?? throw new HttpRequestException("Fetch Data: Server Error Retry.");
                 BlobCache.LocalMachine.InsertObject("maindata", mainData);
                 BlobCache.LocalMachine.Flush();
                 Global.SetMainData(mainData);
@@ -1117,7 +1124,7 @@ namespace MovieApp.Common
 
         public static async Task LoadSearchData(string s)
         {
-            currentSearchData = await FetchDataAsync<List<RatingData>>("api/Search/" + Global.DeviceID + "?s=" + s + "%");
+            currentSearchData = await FetchDataAsync<List<RatingData>>("api/Search/" + Global.DeviceID + "?s=" + s + "%") ?? throw new HttpRequestException("Fetch Data: Server Error Retry.");
             foreach (var item in currentSearchData)
             {
                 getReviewRowDisplayTextForRD(item);

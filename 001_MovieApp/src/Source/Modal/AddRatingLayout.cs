@@ -267,7 +267,7 @@ namespace MovieApp
 			}
 			catch (Exception ex)
 			{
-				throw ex;
+				Global.WriteException(ex);
 			}
 		}
 
@@ -275,6 +275,7 @@ namespace MovieApp
 
 		public async Task LoadNextQuestion(int prevAnswer)
 		{
+			button1.IsEnabled = button2.IsEnabled = button3.IsEnabled = button4.IsEnabled = false;
 
 			if (qVieModel.CurrentQNo == 1)
 				submitRating.Recommended = prevAnswer;
@@ -337,6 +338,7 @@ namespace MovieApp
 				}
 				qVieModel.QuestionText = getCurrentQuestionText(qVieModel.CurrentQNo);
 				await sl.ScaleTo(1, 300, Easing.CubicIn);
+				button1.IsEnabled = button2.IsEnabled = button3.IsEnabled = button4.IsEnabled = true;
 
 			}
 			else

@@ -270,7 +270,7 @@ namespace MovieApp
             }
             catch (Exception ex)
             {
-                throw ex;
+                Global.WriteException(ex);
             }
         }
 
@@ -287,7 +287,7 @@ namespace MovieApp
             }
             catch (Exception ex)
             {
-                throw ex;
+                Global.WriteException(ex);
             }
         }
     }
