@@ -77,7 +77,7 @@ namespace MovieApp.Tests
         // The same, running afterStart once the first screen is shown and before the commands are sent.
         public static string Phone(string url, string home, string androidId, Action afterStart, params string[] commands)
         {
-            var head = Path.Combine(Root, "002_MovieAppDroid/src/MovieApp/MovieApp.Droid/bin", Configuration, "net10.0");
+            var head = Path.Combine(Root, "MovieApp.Droid/bin", Configuration, "net10.0");
             var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
             info.ArgumentList.Add(Path.Combine(head, "Android.dll"));
             info.ArgumentList.Add(Path.Combine(head, "MovieApp.Droid.dll"));
