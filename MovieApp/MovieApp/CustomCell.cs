@@ -145,9 +145,7 @@ namespace MovieApp
 		async void ViewVotesButton_Clicked(object sender,EventArgs e)
 		{
 		   Common.Global.ShowAdd ();
-		RatingData ratingDataObj = new RatingData();
-		ratingDataObj= this.RatingDataObj;	
-		await Application.Current.MainPage.Navigation.PushModalAsync (new HomeCarouselPage(ratingDataObj));
+		await Application.Current.MainPage.Navigation.PushModalAsync (new HomeCarouselPage(this.RatingDataObj));
 		}
 		void VoteNowButton_Clicked(object sender,EventArgs e)
 		{

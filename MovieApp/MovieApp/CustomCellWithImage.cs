@@ -204,9 +204,7 @@ namespace MovieApp
         {
             Global.ShowAdd();
 
-            RatingData ratingData = new RatingData();
-            ratingData = this.RatingDataObj;
-            await Application.Current.MainPage.Navigation.PushModalAsync(new HomeCarouselPage(ratingData));
+            await Application.Current.MainPage.Navigation.PushModalAsync(new HomeCarouselPage(this.RatingDataObj));
         }
 
         private void VoteNowButton_Clicked(object sender, EventArgs e)

@@ -266,7 +266,7 @@ namespace MovieApp
             var adBanner = new MovieApp.Abstraction.AdmobBannerView(Global.AdmobBannerAdId);
             stackLayout.Children.Add(adBanner);
 
-var contentPage =  new ContentPage
+            return new ContentPage
             { 
                 BackgroundColor= Color.Transparent,
                 Content = new ScrollView
@@ -274,7 +274,6 @@ var contentPage =  new ContentPage
                             Content = stackLayout
                         },
             };
-            return contentPage;
         }
         #endregion
 

@@ -35,9 +35,8 @@ namespace MovieApp
                     Global.ShowAlerts();
                 }
             }
-            catch (KeyNotFoundException e)  
+            catch (KeyNotFoundException)
             {
-                _ = e; // Discard unused
                 await Global.LoadData();
                 Global.ShowAlerts();
             }

@@ -239,7 +239,7 @@ namespace MovieApp
             //###AdMobBannerAd2
             Abstraction.AdmobBannerView AdMobBannerAd2 = new Abstraction.AdmobBannerView(Global.AdmobInfo2BannerAdId);
 
-            ScrollView I = new ScrollView
+            Content = new ScrollView
             {
                 Content = new StackLayout
                 {
@@ -248,8 +248,6 @@ namespace MovieApp
                     VerticalOptions = LayoutOptions.StartAndExpand
                 }
             };
-
-            Content = I;
         }
 
         protected override void OnAppearing()

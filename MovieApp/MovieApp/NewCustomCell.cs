@@ -183,9 +183,7 @@ namespace MovieApp
 
         async void ViewVotesButton_Clicked(object sender, EventArgs e)
         {
-            RatingData ratingDataObj = new RatingData();
-            ratingDataObj = this.RatingDataObj;
-            await Application.Current.MainPage.Navigation.PushModalAsync(new HomeCarouselPage(ratingDataObj));
+            await Application.Current.MainPage.Navigation.PushModalAsync(new HomeCarouselPage(this.RatingDataObj));
 
         }
         void VoteNowButton_Clicked(object sender, EventArgs e)

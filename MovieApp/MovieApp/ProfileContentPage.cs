@@ -142,11 +142,8 @@ namespace MovieApp
             {
                 Label refByLabel = new Label() { TextColor = Global.PinkColour };
                 refByLabel.Text = "You were referred by: " + Global.currentProfileData.RefBy;
-                refByLabel.Margin = new Thickness(20, 15, 20, 15);
-
-                Label descLabel2 = refByLabel;
-                descLabel2.Margin = new Thickness(20, 0, 20, 0);
-                stack.Children.Add(descLabel2);
+                refByLabel.Margin = new Thickness(20, 0, 20, 0);
+                stack.Children.Add(refByLabel);
 
             }
             else

@@ -93,8 +93,7 @@ namespace MovieApp
             stackLayout.Children.Add(_facebookLoginButton);
             _facebookLoginButton.PropertyChanged += FacebookLoginButton_PropertyChanged;
 
-            var bannerAdID = Global.AdmobBannerAdId;
-            var bannerAd = new MovieApp.Abstraction.AdmobBannerView(bannerAdID);
+            var bannerAd = new MovieApp.Abstraction.AdmobBannerView(Global.AdmobBannerAdId);
             stackLayout.Children.Add(bannerAd);
 
 

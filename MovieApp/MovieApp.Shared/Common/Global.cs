@@ -1009,7 +1009,6 @@ namespace MovieApp.Common
                     response = await client.PostAsync(Global.ApiURL + "Api/Profile", httpContent);
                 }
 
-                string responseString = response.StatusCode.ToString();
                 response.EnsureSuccessStatusCode();
             }
             Global.WriteLines("---------Ravi: Setting False.");
@@ -1068,11 +1067,9 @@ namespace MovieApp.Common
         {
             BlobCache.ApplicationName = "FlickTick";
             
-            Task<MainData> mainDataTask = FetchDataAsync<MainData>("api/values?id=" + Global.DeviceID + "&b=true"+Global.GenerateLangString());            
-    
             try
             {
-                MainData mainData = await mainDataTask ?? throw new HttpRequestException("Fetch Data: Server Error Retry.");
+                MainData mainData = await FetchDataAsync<MainData>("api/values?id=" + Global.DeviceID + "&b=true"+Global.GenerateLangString()) ?? throw new HttpRequestException("Fetch Data: Server Error Retry.");
                 BlobCache.LocalMachine.InsertObject("maindata", mainData);
                 BlobCache.LocalMachine.Flush();
                 Global.SetMainData(mainData);
