@@ -7,7 +7,7 @@ namespace MovieApp
 	public class CustomCell: ViewCell
 	{
 		public static readonly BindableProperty RatingDataObjProperty = BindableProperty.Create(nameof(RatingDataObj), typeof(RatingData), typeof(CustomCell), null, BindingMode.TwoWay);
-		private Label titleLabel, sysLabel, votesLabel,hrLabel;
+		private Label titleLabel, synopsisLabel, votesLabel,hrLabel;
 		private Button voteNowButton, viewVotesButton;
 		private Image tickImg;
 		public RatingData RatingDataObj
@@ -22,7 +22,7 @@ namespace MovieApp
 			if (BindingContext != null)
 			{
 				this.titleLabel.Text = RatingDataObj.Title;
-				this.sysLabel.FormattedText =string.Format("{0} - {1}",RatingDataObj.ReleaseDate,RatingDataObj.synopsis);
+				this.synopsisLabel.FormattedText =string.Format("{0} - {1}",RatingDataObj.ReleaseDate,RatingDataObj.synopsis);
 				this.votesLabel.Text = string.Format(" {0} reviews",RatingDataObj.VoteCount);
 
 				if (RatingDataObj.RatingsRecommendation.VotedByUser > 0) {
@@ -48,7 +48,7 @@ namespace MovieApp
 				TextColor= Global.PinkColour
 			};
 
-			this.sysLabel = new CustomRenderer.CustomMultiLineLabel()
+			this.synopsisLabel = new CustomRenderer.CustomMultiLineLabel()
 			{
 				Lines=4,
 				FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
@@ -101,7 +101,7 @@ namespace MovieApp
 
 			grid.Children.Add(titleLabel, 0, 0);
 			grid.Children.Add(hrLabel, 0, 1);
-			grid.Children.Add(sysLabel, 0, 2);
+			grid.Children.Add(synopsisLabel, 0, 2);
 			grid.Children.Add(tickImg, 0, 0);
 			grid.Children.Add(votesLabel, 0, 3);
 

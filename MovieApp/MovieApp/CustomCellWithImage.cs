@@ -18,7 +18,7 @@ namespace MovieApp
         }
 
         private Label titleLabel;
-        private Label sysLabel;
+        private Label synopsisLabel;
         private Label votesLabel;
         private Label hrLabel;
         private Button voteNowButton;
@@ -33,7 +33,7 @@ namespace MovieApp
             if(BindingContext != null)
             {
                 titleLabel.Text = RatingDataObj.Title;
-                sysLabel.FormattedText = string.Format("{0} - {1}", RatingDataObj.ReleaseDate, RatingDataObj.synopsis);
+                synopsisLabel.FormattedText = string.Format("{0} - {1}", RatingDataObj.ReleaseDate, RatingDataObj.synopsis);
                 if(RatingDataObj.VoteCount > 1)
                 {
                     votesLabel.Text = string.Format(" {0} reviews", RatingDataObj.VoteCount);
@@ -82,7 +82,7 @@ namespace MovieApp
                     TextColor = Global.PinkColour
                 };
 
-                sysLabel = new MovieApp.CustomRenderer.CustomMultiLineLabel
+                synopsisLabel = new MovieApp.CustomRenderer.CustomMultiLineLabel
                 {
                     Lines = 6,
                     FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
@@ -149,7 +149,7 @@ namespace MovieApp
                 Grid.SetColumnSpan(hrLabel, 2);
                 grid.Children.Add(posterImage, 0, 2);
                 Grid.SetRowSpan(posterImage, 2);
-                grid.Children.Add(sysLabel, 1, 2);
+                grid.Children.Add(synopsisLabel, 1, 2);
                 grid.Children.Add(tickImg, 0, 0);
                 grid.Children.Add(votesLabel, 1, 3);
 

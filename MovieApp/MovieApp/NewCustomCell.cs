@@ -8,7 +8,7 @@ namespace MovieApp
     public class NewCustomCell : ViewCell
     {
         public static readonly BindableProperty RatingDataObjProperty = BindableProperty.Create(nameof(RatingDataObj), typeof(RatingData), typeof(NewCustomCell), null, BindingMode.TwoWay);
-        private Label titleLabel, sysLabel, votesLabel, hrLabel;
+        private Label titleLabel, synopsisLabel, votesLabel, hrLabel;
         private Button voteNowButton, viewVotesButton;
         private Image tickImg;
         public RatingData RatingDataObj
@@ -23,7 +23,7 @@ namespace MovieApp
             if (BindingContext != null)
             {
                 this.titleLabel.Text = RatingDataObj.Title;
-                this.sysLabel.FormattedText = string.Format("{0} - {1}", RatingDataObj.ReleaseDate, RatingDataObj.synopsis);
+                this.synopsisLabel.FormattedText = string.Format("{0} - {1}", RatingDataObj.ReleaseDate, RatingDataObj.synopsis);
                 this.votesLabel.Text = string.Format(" {0} reviews", RatingDataObj.VoteCount);
 
                 if (RatingDataObj.RatingsRecommendation.VotedByUser > 0)
@@ -53,7 +53,7 @@ namespace MovieApp
                     TextColor = Global.PinkColour
                 };
 
-                this.sysLabel = new CustomRenderer.CustomMultiLineLabel()
+                this.synopsisLabel = new CustomRenderer.CustomMultiLineLabel()
                 {
                     Lines = 4,
                     FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
@@ -170,7 +170,7 @@ namespace MovieApp
                 grid.Children.Add(titleLabel, 1, 1);
                 grid.Children.Add(tickImg, 1, 1);
                 grid.Children.Add(hrLabel, 1, 2);
-                grid.Children.Add(sysLabel, 1, 2);
+                grid.Children.Add(synopsisLabel, 1, 2);
                 grid.Children.Add(votesLabel, 1, 3);
                 grid.Children.Add(stackLayoutMain, 1, 4);
                 this.View = grid;

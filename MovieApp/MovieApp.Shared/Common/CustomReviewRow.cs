@@ -8,7 +8,7 @@ namespace MovieApp.Common
 {
 	public class CustomReviewRow : Grid
 	{
-		Grid g1;
+		Grid gridRecommendation;
 		Grid gridExpectation;
 		Grid gridMovie;
 		Grid gridSongs;
@@ -16,7 +16,7 @@ namespace MovieApp.Common
 		Grid gridActing;
 		Grid gridWatch; //Never used
 
-		Button b1;
+		Button bRecommendation;
 
 		public CustomReviewRow(RatingData rd)
 		{
@@ -101,24 +101,24 @@ namespace MovieApp.Common
 			CustomProgressBar cpbr4 = new CustomProgressBar();
 			cpbr4.Progress = rd.RatingsRecommendation.r4 / 100d;
 
-			b1 = new Button();
-			b1.Style = Global.RatingButtonStlye;
-			b1.Clicked +=
+			bRecommendation = new Button();
+			bRecommendation.Style = Global.RatingButtonStlye;
+			bRecommendation.Clicked +=
 				(object s, EventArgs e) =>
 				{
-					b1.IsVisible = false;
-					g1.IsVisible = true;
+					bRecommendation.IsVisible = false;
+					gridRecommendation.IsVisible = true;
 				};
 
-			b1.Text = getReviewRowDisplayText(rd, Global.DisplayTextType.Recommendation);
+			bRecommendation.Text = getReviewRowDisplayText(rd, Global.DisplayTextType.Recommendation);
 
 
-			g1 = new Grid();
-			g1.Padding = new Thickness(0, 0, 0, 0);
-			g1.RowSpacing = 0;
-			g1.BackgroundColor = Color.FromRgb(245, 245, 220);
+			gridRecommendation = new Grid();
+			gridRecommendation.Padding = new Thickness(0, 0, 0, 0);
+			gridRecommendation.RowSpacing = 0;
+			gridRecommendation.BackgroundColor = Color.FromRgb(245, 245, 220);
 
-			g1.RowDefinitions = new RowDefinitionCollection
+			gridRecommendation.RowDefinitions = new RowDefinitionCollection
 			{
 				new RowDefinition {Height=new GridLength(1,GridUnitType.Star) },
 				new RowDefinition {Height=new GridLength(1,GridUnitType.Star) },
@@ -137,7 +137,7 @@ namespace MovieApp.Common
 				switch (rd.RatingsRecommendation.VotedByUser) //if 0 or 5 then do nothing - so go out.
 				{
 					case 0:
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r1}% Must watch ",
@@ -145,7 +145,7 @@ namespace MovieApp.Common
 							}
 							, 0, 0);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r2}% One time watch ",
@@ -153,7 +153,7 @@ namespace MovieApp.Common
 							}
 							, 0, 2);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text =
@@ -162,7 +162,7 @@ namespace MovieApp.Common
 							}
 							, 0, 4);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r4}% Don't even dare ! ",
@@ -171,7 +171,7 @@ namespace MovieApp.Common
 							, 0, 6);
 						break;
 					case 1:
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r1}% Must watch ",
@@ -179,7 +179,7 @@ namespace MovieApp.Common
 							}
 							, 0, 0);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r2}% One time watch ",
@@ -187,7 +187,7 @@ namespace MovieApp.Common
 							}
 							, 0, 2);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text =
@@ -196,7 +196,7 @@ namespace MovieApp.Common
 							}
 							, 0, 4);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r4}% Don't even dare ! ",
@@ -205,7 +205,7 @@ namespace MovieApp.Common
 							, 0, 6);
 						break;
 					case 2:
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r1}% Must watch ",
@@ -213,7 +213,7 @@ namespace MovieApp.Common
 							}
 							, 0, 0);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r2}% One time watch ",
@@ -221,7 +221,7 @@ namespace MovieApp.Common
 							}
 							, 0, 2);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text =
@@ -230,7 +230,7 @@ namespace MovieApp.Common
 							}
 							, 0, 4);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r4}% Don't even dare ! ",
@@ -239,7 +239,7 @@ namespace MovieApp.Common
 							, 0, 6);
 						break;
 					case 3:
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r1}% Must watch ",
@@ -247,7 +247,7 @@ namespace MovieApp.Common
 							}
 							, 0, 0);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r2}% One time watch ",
@@ -255,7 +255,7 @@ namespace MovieApp.Common
 							}
 							, 0, 2);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text =
@@ -264,7 +264,7 @@ namespace MovieApp.Common
 							}
 							, 0, 4);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r4}% Don't even dare ! ",
@@ -273,7 +273,7 @@ namespace MovieApp.Common
 							, 0, 6);
 						break;
 					case 4:
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r1}% Must watch ",
@@ -281,7 +281,7 @@ namespace MovieApp.Common
 							}
 							, 0, 0);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r2}% One time watch ",
@@ -289,7 +289,7 @@ namespace MovieApp.Common
 							}
 							, 0, 2);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text =
@@ -298,7 +298,7 @@ namespace MovieApp.Common
 							}
 							, 0, 4);
 
-						g1.Children.Add(
+						gridRecommendation.Children.Add(
 							new Label
 							{
 								Text = $" {rd.RatingsRecommendation.r4}% Don't even dare ! ",
@@ -313,23 +313,23 @@ namespace MovieApp.Common
 				Global.WriteException(ex);
 			}
 
-			g1.Children.Add(cpbr1, 0, 1);
-			g1.Children.Add(cpbr2, 0, 3);
-			g1.Children.Add(cpbr3, 0, 5);
-			g1.Children.Add(cpbr4, 0, 7);
+			gridRecommendation.Children.Add(cpbr1, 0, 1);
+			gridRecommendation.Children.Add(cpbr2, 0, 3);
+			gridRecommendation.Children.Add(cpbr3, 0, 5);
+			gridRecommendation.Children.Add(cpbr4, 0, 7);
 
-			g1.IsVisible = false;
+			gridRecommendation.IsVisible = false;
 			TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
 			tapGestureRecognizer.Tapped +=
 				(s, e) =>
 				{
 					Global.WriteLines("Inside tapGestureRecognizer.");
-					g1.IsVisible = false;
-					b1.IsVisible = true;
+					gridRecommendation.IsVisible = false;
+					bRecommendation.IsVisible = true;
 				};
-			g1.GestureRecognizers.Add(tapGestureRecognizer);
-			g.Children.Add(g1, 1, 1);
-			g.Children.Add(b1, 1, 1);
+			gridRecommendation.GestureRecognizers.Add(tapGestureRecognizer);
+			g.Children.Add(gridRecommendation, 1, 1);
+			g.Children.Add(bRecommendation, 1, 1);
 
 			//EXPECTATION
 			Label l2 = new Label();
@@ -1446,11 +1446,11 @@ namespace MovieApp.Common
 			await Application.Current.MainPage.Navigation.PushModalAsync(new AddRating(id, s));
 		}
 
-		private string getReviewRowDisplayText(RatingData rd, Global.DisplayTextType recommendation)
+		private string getReviewRowDisplayText(RatingData rd, Global.DisplayTextType displayTextType)
 		{
 			string retVal = string.Empty;
 
-			if (recommendation == Global.DisplayTextType.Recommendation)
+			if (displayTextType == Global.DisplayTextType.Recommendation)
 			{
 				//r1,r2,r3,r4
 
@@ -1474,7 +1474,7 @@ namespace MovieApp.Common
 				}
 				retVal = maxRecommendation + retVal;
 			}
-			else if (recommendation == Global.DisplayTextType.Expectation)
+			else if (displayTextType == Global.DisplayTextType.Expectation)
 			{
 				//r1,r2,r3
 				int maxExpectation = MoreMath.Max(rd.RatingsExpectation.r1, rd.RatingsExpectation.r2, rd.RatingsExpectation.r3);
@@ -1494,7 +1494,7 @@ namespace MovieApp.Common
 
 				retVal = maxExpectation + retVal;
 			}
-			else if (recommendation == Global.DisplayTextType.MovieTimeline)
+			else if (displayTextType == Global.DisplayTextType.MovieTimeline)
 			{
 				//r1,r2,r3,r4
 				int maxMovie = MoreMath.Max(rd.RatingsMovie.r1, rd.RatingsMovie.r2, rd.RatingsMovie.r3, rd.RatingsMovie.r4);
@@ -1517,7 +1517,7 @@ namespace MovieApp.Common
 				}
 				retVal = maxMovie + retVal;
 			}
-			else if (recommendation == Global.DisplayTextType.Songs)
+			else if (displayTextType == Global.DisplayTextType.Songs)
 			{
 				//r1,r2,r3,r4
 				int maxSong = MoreMath.Max(rd.RatingsSongs.r1, rd.RatingsSongs.r2, rd.RatingsSongs.r3, rd.RatingsSongs.r4);
@@ -1540,7 +1540,7 @@ namespace MovieApp.Common
 				}
 				retVal = maxSong + retVal;
 			}
-			else if (recommendation == Global.DisplayTextType.Story)
+			else if (displayTextType == Global.DisplayTextType.Story)
 			{
 				//r1,r2,r3,r4
 				int maxStory = MoreMath.Max(rd.RatingsStory.r1, rd.RatingsStory.r2, rd.RatingsStory.r3, rd.RatingsStory.r4);
@@ -1563,7 +1563,7 @@ namespace MovieApp.Common
 				}
 				retVal = maxStory + retVal;
 			}
-			else if (recommendation == Global.DisplayTextType.Actors)
+			else if (displayTextType == Global.DisplayTextType.Actors)
 			{
 				//r1,r2,r3,r4
 				int maxActing = MoreMath.Max(rd.RatingsActing.r1, rd.RatingsActing.r2, rd.RatingsActing.r3, rd.RatingsActing.r4);

@@ -432,15 +432,15 @@ namespace MovieApp.Common
             headingLabel.Margin = new Thickness(22, 0, 0, 0);
             headingLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
             
-            var passionTypeLabel = new CustomMultiLineLabel
+            var synopsisLabel = new CustomMultiLineLabel
             {
                 
                 Lines=4,
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                 TextColor = Color.White
             };
-            passionTypeLabel.Margin = new Thickness(22, 0, 10, 0);
-            passionTypeLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
+            synopsisLabel.Margin = new Thickness(22, 0, 10, 0);
+            synopsisLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
 
             var cmntCountLabel = new Label
             {
@@ -458,39 +458,39 @@ namespace MovieApp.Common
             var ratingImage = new Image { Margin = new Thickness(4, 0, 0, 5), VerticalOptions = LayoutOptions.EndAndExpand, HorizontalOptions = LayoutOptions.StartAndExpand, HeightRequest = 15, WidthRequest = 15 };
             ratingImage.Source = ImageSource.FromFile("tick.png");                                                
 
-            var userOneLabel = new Button
+            var voteNowButton = new Button
             {
                 Margin = new Thickness(0, 0, 0, 0),
                 FontAttributes = FontAttributes.Bold,
                 TextColor = Color.White
             };
-            userOneLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
+            voteNowButton.HorizontalOptions = LayoutOptions.FillAndExpand;
 
-            var userTwoLabel = new Button
+            var viewVotesButton = new Button
             {
                 Margin = new Thickness(0, 0, 0, 0),
                 Text="View Review",
                 FontAttributes = FontAttributes.Bold,
                 TextColor = Color.White
             };
-            userTwoLabel.HorizontalOptions = LayoutOptions.FillAndExpand;           
+            viewVotesButton.HorizontalOptions = LayoutOptions.FillAndExpand;           
 
             mainImage.Source = ImageSource.FromUri(new System.Uri("http://image.tmdb.org/t/p/w500" + ratingData.ImgURL));
 
             headingLabel.Text = ratingData.Title;            
-            passionTypeLabel.FormattedText = ratingData.ReleaseDate + " - " + ratingData.synopsis;
+            synopsisLabel.FormattedText = ratingData.ReleaseDate + " - " + ratingData.synopsis;
             cmntCountLabel.Text = string.Format("{0} reviews",ratingData.VoteCount);
             
             
             if (ratingData.RatingsRecommendation.VotedByUser > 0)
             {
-                userOneLabel.IsVisible = false;                                               
+                voteNowButton.IsVisible = false;                                               
                 ratingImage.IsVisible = true;
             }
             else
             {
-                userOneLabel.IsVisible = true;            
-                userOneLabel.Text = "Review this!";                
+                voteNowButton.IsVisible = true;            
+                voteNowButton.Text = "Review this!";                
                 ratingImage.IsVisible = false;
             }
             
@@ -526,8 +526,8 @@ namespace MovieApp.Common
             gridInsideBox.Children.Add(cmntCountLabel, 0, 3);
             Grid.SetColumnSpan(cmntCountLabel, 2);            
 
-            gridInsideBox.Children.Add(userOneLabel, 0, 4);
-            gridInsideBox.Children.Add(userTwoLabel, 1, 4);
+            gridInsideBox.Children.Add(voteNowButton, 0, 4);
+            gridInsideBox.Children.Add(viewVotesButton, 1, 4);
             return gridInsideBox;
         }
 
@@ -836,11 +836,11 @@ namespace MovieApp.Common
 
         }
 
-        public static string getReviewRowDisplayText(RatingData rd, DisplayTextType recommendation)
+        public static string getReviewRowDisplayText(RatingData rd, DisplayTextType displayTextType)
 		{
             string str = string.Empty;
             
-            if (recommendation == DisplayTextType.Recommendation)
+            if (displayTextType == DisplayTextType.Recommendation)
 			{
 				int maxValue = MoreMath.Max(rd.RatingsRecommendation.r1, rd.RatingsRecommendation.r2, rd.RatingsRecommendation.r3, rd.RatingsRecommendation.r4);
 				Global.WriteLines ("The max value for recomm is: " + maxValue);
@@ -856,7 +856,7 @@ namespace MovieApp.Common
 
 				str = maxValue + str;
 			} 
-			else if (recommendation == DisplayTextType.Expectation)
+			else if (displayTextType == DisplayTextType.Expectation)
 			{
 				int maxValue = MoreMath.Max(rd.RatingsExpectation.r1, rd.RatingsExpectation.r2, rd.RatingsExpectation.r3);
 				Global.WriteLines ("The max value for expection is: " + maxValue);
@@ -870,7 +870,7 @@ namespace MovieApp.Common
 
 				str = maxValue + str;
 			} 
-			else if (recommendation == DisplayTextType.MovieTimeline)
+			else if (displayTextType == DisplayTextType.MovieTimeline)
 			{
 				int maxValue = MoreMath.Max(rd.RatingsMovie.r1, rd.RatingsMovie.r2, rd.RatingsMovie.r3, rd.RatingsMovie.r4);
 				Global.WriteLines ("The max value for movie is: " + maxValue);
@@ -887,7 +887,7 @@ namespace MovieApp.Common
 
 				str = maxValue + str;
 			} 
-			else if (recommendation == DisplayTextType.Songs)
+			else if (displayTextType == DisplayTextType.Songs)
 			{
 				int maxValue = MoreMath.Max(rd.RatingsSongs.r1, rd.RatingsSongs.r2, rd.RatingsSongs.r3, rd.RatingsSongs.r4);
 				Global.WriteLines ("The max value for songs is: " + maxValue);
@@ -903,7 +903,7 @@ namespace MovieApp.Common
 
 				str = maxValue + str;
 			} 
-			else if (recommendation == DisplayTextType.Story)
+			else if (displayTextType == DisplayTextType.Story)
 			{
 				int maxValue = MoreMath.Max(rd.RatingsStory.r1, rd.RatingsStory.r2, rd.RatingsStory.r3, rd.RatingsStory.r4);
 				Global.WriteLines ("The max value for story is: " + maxValue);
@@ -919,7 +919,7 @@ namespace MovieApp.Common
 
 				str = maxValue + str;
 			} 
-			else if (recommendation == DisplayTextType.Actors)
+			else if (displayTextType == DisplayTextType.Actors)
 			{
 				int maxValue = MoreMath.Max(rd.RatingsActing.r1, rd.RatingsActing.r2, rd.RatingsActing.r3, rd.RatingsActing.r4);
 				Global.WriteLines ("The max value for Acting is: " + maxValue);
