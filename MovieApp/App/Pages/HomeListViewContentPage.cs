@@ -220,27 +220,27 @@ namespace MovieApp
             };
 
 
-            var logo = new Image
+            var infoImage = new Image
             {
                 Source = ImageSource.FromFile("newinfo.png"),
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HeightRequest = 30,
             };
-            logo.GestureRecognizers.Add(tgrInfo);
+            infoImage.GestureRecognizers.Add(tgrInfo);
 
-            var logo2 = new Image
+            var profileImage = new Image
             {
                 Source = ImageSource.FromFile("profile.png"),
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HeightRequest = 30,
             };
-            logo2.GestureRecognizers.Add(tgrProfile);
+            profileImage.GestureRecognizers.Add(tgrProfile);
 
 
 
-            var logo3 = new Image
+            var logo = new Image
             {
                 Source = ImageSource.FromFile("newlogo.png"),
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -248,19 +248,19 @@ namespace MovieApp
                 HeightRequest = 45,
 
             };
-            logo3.GestureRecognizers.Add(tgrLList);
+            logo.GestureRecognizers.Add(tgrLList);
 
-            var logo4 = new Image
+            var searchImage = new Image
             {
                 Source = ImageSource.FromFile("search.png"),
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HeightRequest = 25,
             };
-            logo4.GestureRecognizers.Add(tgrSearch);
+            searchImage.GestureRecognizers.Add(tgrSearch);
 
 
-            var logo5 = new Image
+            var unknownImage = new Image
             {
                 Source = ImageSource.FromFile("unknown.png"),
                 HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -268,11 +268,11 @@ namespace MovieApp
                 HeightRequest = 25,
             };
 
-            stack.Children.Add(logo4);
-            stack.Children.Add(logo5);
-            stack.Children.Add(logo3);
-            stack.Children.Add(logo2);
+            stack.Children.Add(searchImage);
+            stack.Children.Add(unknownImage);
             stack.Children.Add(logo);
+            stack.Children.Add(profileImage);
+            stack.Children.Add(infoImage);
 
             return stack;
         }
