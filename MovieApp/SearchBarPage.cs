@@ -122,10 +122,10 @@ namespace MovieApp
         {
             lNoResult.Text = "Searching...";
             s = s.Trim();
-            await getSearchResultProject(s, 3);
+            await getSearchResult(s, 3);
         }
 
-        private async Task getSearchResultProject(string s, int i)
+        private async Task getSearchResult(string s, int i)
         {
             if (s.Length > 0)
             {

@@ -15,12 +15,12 @@ namespace MovieApp
 
             this.BackgroundColor = Color.Black;
             this.Children.Add(GetVerdictPage(ratingData.UserVerdict,ratingData.Verdict, ratingData.VoteCount));
-            this.Children.Add(GetContentPageQ1(1, ratingData.RatingsRecommendation.VotedByUser, ratingData.RatingsRecommendation.r1,ratingData.RatingsRecommendation.r2, ratingData.RatingsRecommendation.r3, ratingData.RatingsRecommendation.r4));
-            this.Children.Add(GetContentPageQ1(2, ratingData.RatingsExpectation.VotedByUser, ratingData.RatingsExpectation.r1, ratingData.RatingsExpectation.r2, ratingData.RatingsExpectation.r3, ratingData.RatingsExpectation.r4));
-            this.Children.Add(GetContentPageQ1(3, ratingData.RatingsMovie.VotedByUser, ratingData.RatingsMovie.r1, ratingData.RatingsMovie.r2, ratingData.RatingsMovie.r3, ratingData.RatingsMovie.r4));
-            this.Children.Add(GetContentPageQ1(4, ratingData.RatingsSongs.VotedByUser, ratingData.RatingsSongs.r1, ratingData.RatingsSongs.r2, ratingData.RatingsSongs.r3, ratingData.RatingsSongs.r4));
-            this.Children.Add(GetContentPageQ1(5, ratingData.RatingsStory.VotedByUser, ratingData.RatingsStory.r1, ratingData.RatingsStory.r2, ratingData.RatingsStory.r3, ratingData.RatingsStory.r4));
-            this.Children.Add(GetContentPageQ1(6, ratingData.RatingsActing.VotedByUser, ratingData.RatingsActing.r1, ratingData.RatingsActing.r2, ratingData.RatingsActing.r3, ratingData.RatingsActing.r4));
+            this.Children.Add(GetQuestionPage(1, ratingData.RatingsRecommendation.VotedByUser, ratingData.RatingsRecommendation.r1,ratingData.RatingsRecommendation.r2, ratingData.RatingsRecommendation.r3, ratingData.RatingsRecommendation.r4));
+            this.Children.Add(GetQuestionPage(2, ratingData.RatingsExpectation.VotedByUser, ratingData.RatingsExpectation.r1, ratingData.RatingsExpectation.r2, ratingData.RatingsExpectation.r3, ratingData.RatingsExpectation.r4));
+            this.Children.Add(GetQuestionPage(3, ratingData.RatingsMovie.VotedByUser, ratingData.RatingsMovie.r1, ratingData.RatingsMovie.r2, ratingData.RatingsMovie.r3, ratingData.RatingsMovie.r4));
+            this.Children.Add(GetQuestionPage(4, ratingData.RatingsSongs.VotedByUser, ratingData.RatingsSongs.r1, ratingData.RatingsSongs.r2, ratingData.RatingsSongs.r3, ratingData.RatingsSongs.r4));
+            this.Children.Add(GetQuestionPage(5, ratingData.RatingsStory.VotedByUser, ratingData.RatingsStory.r1, ratingData.RatingsStory.r2, ratingData.RatingsStory.r3, ratingData.RatingsStory.r4));
+            this.Children.Add(GetQuestionPage(6, ratingData.RatingsActing.VotedByUser, ratingData.RatingsActing.r1, ratingData.RatingsActing.r2, ratingData.RatingsActing.r3, ratingData.RatingsActing.r4));
          }
 
         public HomeCarouselPage(
@@ -29,12 +29,12 @@ namespace MovieApp
         {
             this.BackgroundColor = Color.Black;
             this.Children.Add(GetVerdictPage(userVerdict, verdict, voteCount));
-            this.Children.Add(GetContentPageQ1(1, UR, r1, r2, r3, r4));
-            this.Children.Add(GetContentPageQ1(2, UR, r1, r2, r3, r4));
-            this.Children.Add(GetContentPageQ1(3, UR, r1, r2, r3, r4));
-            this.Children.Add(GetContentPageQ1(4, UR, r1, r2, r3, r4));
-            this.Children.Add(GetContentPageQ1(5, UR, r1, r2, r3, r4));
-            this.Children.Add(GetContentPageQ1(6, UR, r1, r2, r3, r4));
+            this.Children.Add(GetQuestionPage(1, UR, r1, r2, r3, r4));
+            this.Children.Add(GetQuestionPage(2, UR, r1, r2, r3, r4));
+            this.Children.Add(GetQuestionPage(3, UR, r1, r2, r3, r4));
+            this.Children.Add(GetQuestionPage(4, UR, r1, r2, r3, r4));
+            this.Children.Add(GetQuestionPage(5, UR, r1, r2, r3, r4));
+            this.Children.Add(GetQuestionPage(6, UR, r1, r2, r3, r4));
         }
         #endregion
 
@@ -173,7 +173,7 @@ namespace MovieApp
 
 
         #region Page 1
-        ContentPage GetContentPageQ1(int q, int ur, int r1, int r2, int r3, int r4)
+        ContentPage GetQuestionPage(int q, int ur, int r1, int r2, int r3, int r4)
         {
             var stackLayout = new StackLayout
             {
