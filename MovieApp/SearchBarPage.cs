@@ -89,6 +89,7 @@ namespace MovieApp
                 var cell = new DataTemplate(typeof(CustomCellWithImage));
                 cell.SetBinding(CustomCellWithImage.RatingDataObjProperty, "RatingDataObj");
                 Global.listViewSearch.ItemTemplate = cell;
+                Global.listViewSearch.ItemTapped -= ListView_ItemTapped;
                 Global.listViewSearch.ItemTapped += ListView_ItemTapped;
             }
             catch (Exception exMain)
@@ -97,7 +98,7 @@ namespace MovieApp
             }
         }
 
-        void ListView_ItemTapped(object sender, ItemTappedEventArgs e)
+        static void ListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             if (e == null) return; // has been set to null, do not 'process' tapped event
 
@@ -129,8 +130,10 @@ namespace MovieApp
         {
             if (s.Length > 0)
             {
+                var token = throttleCts.Token;
                 SearchTerm = s;
                 await Global.LoadSearchData(Global.SearchTerm);
+                if (token.IsCancellationRequested) return;
                 if (NEWcurrentSearchDatas.Count > 0)
                 {
                     lNoResult.Text = string.Format("Displaying top {0} results", NEWcurrentSearchDatas.Count);

@@ -203,6 +203,7 @@ namespace MovieApp
 
         public async Task LoadNextQuestion(int prevAnswer)
         {
+            button1.IsEnabled = button2.IsEnabled = button3.IsEnabled = button4.IsEnabled = false;
             //update result 
             if (qVieModel.CurrentQNo == 1)
             {
@@ -279,6 +280,7 @@ namespace MovieApp
                 qVieModel.QuestionText = getCurrentQuestionText(qVieModel.CurrentQNo);
 
                 await sl.ScaleTo(1, 300, Easing.CubicIn);
+                button1.IsEnabled = button2.IsEnabled = button3.IsEnabled = button4.IsEnabled = true;
 
             }
             //complete
@@ -306,7 +308,7 @@ namespace MovieApp
                     button1.Text = "OK";
                     button1.Clicked -= button1Event;
                     button1.Clicked += async (object o, EventArgs e) => { await App.Current.MainPage.Navigation.PopModalAsync(true); };
-                    button1.IsVisible = true;
+                    button1.IsVisible = button1.IsEnabled = true;
                 }
                 catch(Exception exc)
                 {
@@ -315,7 +317,7 @@ namespace MovieApp
                     button1.Text = "OK";
                     button1.Clicked -= button1Event;
                     button1.Clicked += async (object o, EventArgs e) => { await App.Current.MainPage.Navigation.PopModalAsync(); };
-                    button1.IsVisible = true;
+                    button1.IsVisible = button1.IsEnabled = true;
                 }
                 
             }

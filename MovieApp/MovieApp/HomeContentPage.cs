@@ -6,6 +6,8 @@ using MovieApp.Model;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using MovieApp.Common;
+using Akavache;
+using System.Reactive.Linq;
 
 namespace MovieApp
 {
@@ -20,9 +22,9 @@ namespace MovieApp
 
         public async void GO()
         {
-            MainData getMainData = new MainData();
             try
             {
+                MainData getMainData = await BlobCache.LocalMachine.GetObject<MainData>("maindata");
                 if (getMainData != null)
                 {
 
@@ -37,11 +39,20 @@ namespace MovieApp
             }
             catch (KeyNotFoundException)
             {
-                await Global.LoadData();
-                Global.ShowAlerts();
+                try
+                {
+                    await Global.LoadData();
+                    Global.ShowAlerts();
+                }
+                catch (Exception)
+                {
+                    IndicatorOff(string.Empty);
+                    SetLableText("Error!");
+                    return;
+                }
             }
 
-            if (Global.NEWcurrentRatingDatas.Count > 1)
+            if (Global.NEWcurrentRatingDatas.Count > 0)
             {
                 Global.listView.ItemsSource = Global.NEWcurrentRatingDatas;
             }

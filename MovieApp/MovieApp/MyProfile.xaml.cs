@@ -31,7 +31,14 @@ namespace MovieApp
         }
         private async void LoadContent()
         {
-            await Global.LoadNewProfileData();
+            try
+            {
+                await Global.LoadNewProfileData();
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
             ProfileHead.Style = Global.HeaderButtonStyle;
             CloseButton.Style = Global.CloseButtonStyle;
@@ -80,6 +87,7 @@ namespace MovieApp
             cell.SetBinding(CustomCellWithImage.RatingDataObjProperty, "RatingDataObj");
 
             Global.listViewProfile.ItemTemplate = cell;
+            Global.listViewProfile.ItemTapped -= ListView_ItemTapped;
             Global.listViewProfile.ItemTapped += ListView_ItemTapped;
             Global.listViewProfile.ItemsSource = Global.NEWProfileDatas;
             Global.listViewProfile.HeightRequest = 260 * Global.newProfileData.ratingDatas.Count;
@@ -135,7 +143,17 @@ namespace MovieApp
             var refCode = EnterRef.Text;
             var res = Global.SubmitDataAsync<SubmitReferral>(new SubmitReferral { ReferralId = int.Parse(EnterRef.Text), DeviceID = Global.DeviceID }, Global.SubmitType.Referral);
             ((Button)sender).Text = "Please wait...";
-            await res;
+            try
+            {
+                await res;
+            }
+            catch (Exception ex)
+            {
+                Global.WriteException(ex);
+                ((Button)sender).Text = "Submit";
+                ((Button)sender).IsEnabled = EnterRef.IsEnabled = true;
+                return;
+            }
             ((Button)sender).Text = "Success";
             Global.DisplayAlert("Success", "Referral code " + refCode + " added successfully !");
             ((Button)sender).IsVisible = false;
@@ -146,7 +164,8 @@ namespace MovieApp
 
         void Entry_Focused(object sender, FocusEventArgs e)
         {
-            ((Entry)sender).Text = "";
+            if (((Entry)sender).Text == "Enter referral code...")
+                ((Entry)sender).Text = "";
         }
 
         void Entry_TextChanged(object sender, TextChangedEventArgs e)
@@ -173,7 +192,7 @@ namespace MovieApp
             }
         }
 
-        void ListView_ItemTapped(object sender, ItemTappedEventArgs e)
+        static void ListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             if (e == null)
                 return;
@@ -192,6 +211,8 @@ namespace MovieApp
                 {
                     Global.FBName.Text = fBProfile.name ?? "";
                     Global.FBImage.Source = ImageSource.FromUri(new Uri("https://graph.facebook.com/" + Global.FBUserId + "/picture?type=large&access_token=" + Global.FBToken));
+                    lFBName.Text = Global.FBName.Text;
+                    FBCircleImage.Source = Global.FBImage.Source;
                 }
             }
             else

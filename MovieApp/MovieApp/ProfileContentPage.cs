@@ -24,7 +24,16 @@ namespace MovieApp
 
         public async void LoadContent()
         {
-            await Global.LoadProfileData();
+            try
+            {
+                await Global.LoadProfileData();
+            }
+            catch (Exception)
+            {
+                IndicatorOff(string.Empty);
+                SetLableText("Error!");
+                return;
+            }
 
             StackLayout stack = new StackLayout() { Spacing = 0 };
 
@@ -228,7 +237,17 @@ namespace MovieApp
                 }, SubmitType.Referral
             );
             ((Button)sender).Text = "Please wait...";
-            await mytask;
+            try
+            {
+                await mytask;
+            }
+            catch (Exception ex)
+            {
+                Global.WriteException(ex);
+                ((Button)sender).Text = "Enter";
+                buttonSubmit.IsEnabled = entry.IsEnabled = true;
+                return;
+            }
             ((Button)sender).Text = "Success";
             Global.DisplayAlert("Success", "Referral code added successfully !");
         }
@@ -246,7 +265,8 @@ namespace MovieApp
 
         private void Entry_Focused(object sender, FocusEventArgs e)
         {
-            ((Entry)sender).Text = "";
+            if (((Entry)sender).Text == "Enter referral code...")
+                ((Entry)sender).Text = "";
         }
 
 

@@ -21,9 +21,10 @@ namespace MovieApp
                 LoadContent();
                 CheckFBLogin();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                IndicatorOff(string.Empty);
+                Global.WriteException(ex);
             }
         }
 

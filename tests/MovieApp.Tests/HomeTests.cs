@@ -8,9 +8,11 @@ namespace MovieApp.Tests
         [Fact]
         public void LanguageButtonsFilterTheListAndTheChoiceIsKept()
         {
+            var home = Server.NewHome();
+            string url;
             using (var server = Server.Start())
             {
-                var home = Server.NewHome();
+                url = server.Url;
                 var output = Server.Phone(server.Url, home, "lang-device", "tap Hindi");
                 var screen = Server.LastScreen(output);
                 Assert.Contains("[Hindi] bg=#E80E8A", screen);
@@ -34,14 +36,22 @@ namespace MovieApp.Tests
                 Assert.Contains("[English]\n", screen);
                 Assert.Contains("Harbour Lights", screen);
             }
+            // With the server down, a button keeps the list it has.
+            var offline = Server.Phone(url, home, "lang-device", "tap OK", "tap Hindi");
+            Assert.DoesNotContain("[error]", offline);
+            Assert.Contains("[Hindi] bg=#E80E8A", Server.LastScreen(offline));
+            Assert.Contains("Harbour Lights", Server.LastScreen(offline));
         }
 
         [Fact]
         public void PullReloadsTheListAndShowsAnInterstitial()
         {
+            var home = Server.NewHome();
+            string url;
             using (var server = Server.Start())
             {
-                var output = Server.Phone(server.Url, Server.NewHome(), "pull-device",
+                url = server.Url;
+                var output = Server.Phone(server.Url, home, "pull-device",
                     () => server.Post("Api/Values", "{\"DeviceID\":\"other\",\"MovieID\":11,\"Recommended\":1,\"Expectation\":1,\"MoviePart\":1,\"Songs\":1,\"Story\":1,\"Acting\":1}"),
                     "pull");
                 var start = output.Substring(0, output.IndexOf("> pull"));
@@ -51,6 +61,10 @@ namespace MovieApp.Tests
                 Assert.Contains("[ad] interstitial ADMOB_INTERSTITIAL_AD_ID", pulled);
                 Assert.Contains(" 1 review", pulled);
             }
+            // With the server down, a pull keeps the list it has.
+            var offline = Server.Phone(url, home, "pull-device", "tap OK", "pull");
+            Assert.DoesNotContain("[error]", offline);
+            Assert.Contains(" 1 review", Server.LastScreen(offline));
         }
 
         [Fact]

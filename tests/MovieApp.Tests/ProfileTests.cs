@@ -23,11 +23,14 @@ namespace MovieApp.Tests
         [Fact]
         public void ProfileShowsTotalsRanksRecentReviewsAndTheReferralCode()
         {
+            var home = Server.NewHome();
+            string url;
             using (var server = Server.Start())
             {
+                url = server.Url;
                 server.Post("Api/Values", "{\"DeviceID\":\"profile-device\",\"MovieID\":12,\"Recommended\":1,\"Expectation\":1,\"MoviePart\":1,\"Songs\":1,\"Story\":1,\"Acting\":1}");
                 var code = Regex.Match(server.Get("api/Profile/profile-device"), "\"ref\":(\\d+)").Groups[1].Value;
-                var output = Server.Phone(server.Url, Server.NewHome(), "profile-device", "tap profile.png", "tap share.png");
+                var output = Server.Phone(server.Url, home, "profile-device", "tap profile.png", "tap share.png");
                 var profile = output.Substring(output.IndexOf("> tap profile.png"), output.IndexOf("> tap share.png") - output.IndexOf("> tap profile.png"));
                 Assert.Contains("[ad] interstitial ADMOB_INTERSTITIAL_AD_ID", profile);
                 Assert.Matches(@"1\n  Total Reviews\n  0\n  Total Referrals\n  10\n  Total Points", profile);
@@ -41,6 +44,11 @@ namespace MovieApp.Tests
                 Assert.Contains("Dilli Diaries", profile.Substring(profile.IndexOf("Your recent 10 reviews")));
                 Assert.Contains("Use Referral Code: " + code + " to get special bonus !", output);
             }
+            // With the server down, the profile says so and Close leaves it.
+            var offline = Server.Phone(url, home, "profile-device", "tap OK", "tap profile.png", "tap OK", "tap Close");
+            Assert.DoesNotContain("[error]", offline);
+            Assert.Contains("** Network Error", offline.Substring(offline.IndexOf("> tap profile.png")));
+            Assert.Contains("== HomeListViewContentPage ==", Server.LastScreen(offline));
         }
 
         [Fact]
@@ -50,15 +58,22 @@ namespace MovieApp.Tests
             {
                 Server.Phone(server.Url, Server.NewHome(), "friend-device", "quit");
                 var code = Regex.Match(server.Get("api/Profile/friend-device"), "\"ref\":(\\d+)").Groups[1].Value;
-                var output = Server.Phone(server.Url, Server.NewHome(), "new-device", "tap profile.png", "tap Enter referral code...", "type abc", "type " + code, "tap Submit", "tap OK");
+                var output = Server.Phone(server.Url, Server.NewHome(), "new-device", "tap profile.png", "tap Enter referral code...", "type abc", "type 999", "tap Submit", "tap OK", "type " + code, "tap " + code, "tap Submit", "tap OK");
                 var focused = output.Substring(output.IndexOf("> tap Enter"), output.IndexOf("> type abc") - output.IndexOf("> tap Enter"));
                 Assert.Contains("<>", focused);
-                var letters = output.Substring(output.IndexOf("> type abc"), output.IndexOf("> type " + code) - output.IndexOf("> type abc"));
+                var letters = output.Substring(output.IndexOf("> type abc"), output.IndexOf("> type 999") - output.IndexOf("> type abc"));
                 Assert.Contains("<abc>", letters);
                 Assert.Contains("[Submit] bg=#2A2A2A (disabled)", letters);
-                var number = output.Substring(output.IndexOf("> type " + code), output.IndexOf("> tap Submit") - output.IndexOf("> type " + code));
+                // A code that no one has is refused, and the button is back for another.
+                var refused = output.Substring(output.IndexOf("> tap Submit"), output.IndexOf("> type " + code) - output.IndexOf("> tap Submit"));
+                Assert.Contains("** : Response status code does not indicate success: 400 (Bad Request).", refused);
+                Assert.Contains("[Submit] bg=#2A2A2A\n", Server.LastScreen(refused));
+                Assert.DoesNotContain("[error]", output);
+                // Focusing the entry again keeps the code typed into it.
+                var number = output.Substring(output.IndexOf("> tap " + code), output.LastIndexOf("> tap Submit") - output.IndexOf("> tap " + code));
+                Assert.Contains("<" + code + ">", number);
                 Assert.DoesNotContain("(disabled)", number);
-                var sent = output.Substring(output.IndexOf("> tap Submit"));
+                var sent = output.Substring(output.LastIndexOf("> tap Submit"));
                 Assert.Contains("** Success: Referral code " + code + " added successfully !", sent);
                 Assert.Contains("Referred by: " + code, Server.LastScreen(output));
                 Assert.DoesNotContain("Submit", Server.LastScreen(output));

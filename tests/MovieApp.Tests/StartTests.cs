@@ -36,6 +36,10 @@ namespace MovieApp.Tests
             Assert.Contains("Harbour Lights", screen);
             Assert.Contains("The Glass Orchard", screen);
             Assert.Contains("** Network Error: Please check your internet connection and try again later.", screen);
+            // With nothing cached, the start says so instead of failing.
+            var output = Server.Phone(url, Server.NewHome(), "cache-device", "show");
+            Assert.DoesNotContain("[error]", output);
+            Assert.Contains("Error!", Server.LastScreen(output));
         }
 
         [Fact]

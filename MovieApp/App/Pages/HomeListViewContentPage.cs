@@ -69,18 +69,24 @@ namespace MovieApp
             catch (KeyNotFoundException)
             {
                 // Not found in cache, so let's just get server data
-                await Global.LoadData();
+                try
+                {
+                    await Global.LoadData();
 
-                Global.ShowAlerts();
+                    Global.ShowAlerts();
+                }
+                catch (Exception)
+                {
+                    IndicatorOff(string.Empty);
+                    SetLableText("Error!");
+                    return;
+                }
             }
 
             // If no data then show error.
             if (Global.NEWcurrentRatingDatas.Count > 0)
             {
                 Content = GenerateListView();
-
-                // event handler so that grids will show popup
-                Global.listView.ItemTapped += ListView_ItemTapped;
 
 
 
@@ -154,7 +160,13 @@ namespace MovieApp
 
         private async void ListView_Refreshing(object sender, EventArgs e)
         {
-            await Global.LoadData();
+            try
+            {
+                await Global.LoadData();
+            }
+            catch (Exception)
+            {
+            }
 
             Global.listView.ItemsSource = Global.NEWcurrentRatingDatas;
 
@@ -505,7 +517,13 @@ namespace MovieApp
             }
 
             Global.listView.BeginRefresh();
-            await Global.LoadData();
+            try
+            {
+                await Global.LoadData();
+            }
+            catch (Exception)
+            {
+            }
             Global.listView.ItemsSource = Global.NEWcurrentRatingDatas;
             Global.listView.EndRefresh();
         }

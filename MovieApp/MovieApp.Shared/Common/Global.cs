@@ -968,7 +968,7 @@ namespace MovieApp.Common
             {
                 WriteNetworkException(ex);
                 DisplayAlert("Network Error", "Please check your internet connection and try again later.");
-                throw new System.Exception("Fetch Data: Network Error Retry.");
+                throw new System.Exception("Fetch Data: Network Error Retry.", ex);
             }
 
             Global.WriteLines("---------Ravi: Setting False.");
@@ -1074,9 +1074,9 @@ namespace MovieApp.Common
                 BlobCache.LocalMachine.Flush();
                 Global.SetMainData(mainData);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                throw ex;
+                throw;
             }
         }
         
